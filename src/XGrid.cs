@@ -40,19 +40,19 @@ namespace Evrerel
                 return 0;
             }
 
-            if (source is ICollection collOfT)
+            if (source is ICollection collection)
             {
-                return collOfT.Count;
+                return collection.Count;
             }
 
-            int num = 0;
+            int count = 0;
             IEnumerator enumerator = source.GetEnumerator();
             while (enumerator.MoveNext())
             {
-                num++;
+                count++;
             }
 
-            return num;
+            return count;
         }
 
         /// <summary>
