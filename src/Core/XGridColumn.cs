@@ -96,7 +96,7 @@ namespace Evrerel.Core
         public XGridColumn(string field, string title, int? width = null, bool visible=true,int minWidth= 130):this()
         {
             this.Width = width;
-            this.MinWidth = width == null ? minWidth : (int?)null;
+            this.MinWidth = width == null ? minWidth : null;
             this.Field = field;
             this.Title = title;
             this.Visible = visible;
@@ -106,15 +106,13 @@ namespace Evrerel.Core
         /// </summary>
         public static XGridColumn SeqColumn()
         {
-            var c = new XGridColumn
+            return new XGridColumn
             {
                 Filters = null,
                 Sortable = false,
                 Align = "center",
                 Width =70
             };
-
-            return c;
         }
 
         /// <summary>
@@ -123,7 +121,7 @@ namespace Evrerel.Core
         /// </summary>
         public static XGridColumn BooleanColumn(string field, string title, string trueName, string falseName)
         {
-            var column = new XGridColumn
+            return new XGridColumn
             {
                 Filters = new object[] { new { data = trueName, value = true }, new { data = falseName, value = false } },
                 FilterRender = null,
@@ -132,8 +130,6 @@ namespace Evrerel.Core
                 Field = field,
                 Title = title
             };
-
-            return column;
         }
 
         /// <summary>
@@ -142,7 +138,7 @@ namespace Evrerel.Core
         /// </summary>
         public static XGridColumn NumberColumn(string field, string title, int width = 100, bool visible=true)
         {
-            var column = new XGridColumn
+            return new XGridColumn
             {
                 Sortable = true,
                 SortType = "number",
@@ -153,8 +149,6 @@ namespace Evrerel.Core
                 Title = title,
                 Visible=visible
             };
-
-            return column;
         }
     }
 }
